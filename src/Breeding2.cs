@@ -119,8 +119,7 @@ public class Breeding2 : MonoBehaviour {
 		time=0;
 		
 		BreedOption2.SetActive(false);
-		// The bound is Length-1, so the last element of animals is never reset here.
-		for(int i=0; i< animals.Length-1;i++)
+		for(int i=0; i< animals.Length;i++)
 		{
 
 			animals[i].GetComponent<HarmfullAnimals>().GetBackToPosition();

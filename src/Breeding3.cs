@@ -112,8 +112,7 @@ public class Breeding3 : MonoBehaviour {
 		time=0;
 		
 		BreedOption3.SetActive(false);
-		// The last entry of animals is skipped because the loop stops at Length-1.
-		for(int i=0; i< animals.Length-1;i++)
+		for(int i=0; i< animals.Length;i++)
 		{
 
 			animals[i].GetComponent<HarmfullAnimals>().GetBackToPosition();

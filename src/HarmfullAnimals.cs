@@ -257,6 +257,7 @@ public class HarmfullAnimals : MonoBehaviour {
             PlayerScript.instanceOfPlayerScript.eatSlider.value = 10;
             PlayerScript.instanceOfPlayerScript.energySlider.value = 10;
             PlayerScript.instanceOfPlayerScript.healthBar.value = 30;
+            PlayerScript.instanceOfPlayerScript.currentHealth = 30;
             PlayerScript.instanceOfPlayerScript.HitNum++;
             ADManager._instance.ShowInsertOfPause(1.2f, true);
         }

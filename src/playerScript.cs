@@ -289,6 +289,7 @@ public class PlayerScript : MonoBehaviour
 					eatSlider.value = 10;
 					energySlider.value = 10;
 					healthBar.value = 30;
+					currentHealth = 30;
 					ADManager._instance.ShowInsertOfPause(1.2f, true);
 				}
 				// Disabling the carcass collider stops the trigger from offering the same meal
@@ -311,6 +312,7 @@ public class PlayerScript : MonoBehaviour
 					eatSlider.value = 10;
 					energySlider.value = 10;
 					healthBar.value = 30;
+					currentHealth = 30;
 					ADManager._instance.ShowInsertOfPause(1.2f, true);
 				}
 				mealSlider.gameObject.SetActive(false);
@@ -448,6 +450,7 @@ public class PlayerScript : MonoBehaviour
 			eatSlider.value = 10;
 			energySlider.value = 10;
 			healthBar.value = 30;
+			currentHealth = 30;
 			HitNum += 1;
 			anim.CrossFade("Fight Idle");
 			GamePlayUi.SetActive(true);
@@ -609,6 +612,7 @@ public class PlayerScript : MonoBehaviour
 		if (globalRevardValue == 1)
 		{
 			healthBar.value = 30;
+			currentHealth = 30;
 		}
 		if (globalRevardValue == 2)
 		{
