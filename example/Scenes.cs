@@ -60,6 +60,7 @@ public static class Scenes
 
 		CanvasHandler canvas = new GameObject("Canvas").AddComponent<CanvasHandler>();
 		canvas.minimapCamera = Panel("minimapCamera");
+		canvas.minimapCamera.AddComponent<Camera>();
 		canvas.pausePanel = Panel("pausePanel");
 		canvas.hintPanel = Panel("hintPanel");
 		canvas.uiPanels = new[] { Panel("gamePanel"), Panel("mapPanel") };
