@@ -381,7 +381,7 @@ namespace UnityEngine
 			Input.keysDown.Clear();
 		}
 
-		static List<Behaviour> Live() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Behaviour>()).ToList();
+		static Behaviour[] Live() => Object.FindObjectsOfType<Behaviour>();
 		static bool Running(Behaviour b) => b && b.enabled && b.gameObject.activeInHierarchy;
 
 		static void Each(string message)
@@ -433,7 +433,7 @@ namespace UnityEngine
 
 		static void Triggers()
 		{
-			List<BoxCollider> cs = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>()).Where(c => c.enabled).ToList();
+			List<BoxCollider> cs = Object.FindObjectsOfType<BoxCollider>().Where(c => c.enabled).ToList();
 			HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
 			for (int i = 0; i < cs.Count; i++)
 				for (int j = i + 1; j < cs.Count; j++)
