@@ -49,7 +49,7 @@ static class Program
 				else SimpleJoystick.instanceOfSimpleJoyStick.Drag(float.Parse(words[1]), float.Parse(words[2]));
 				break;
 			case "drag":
-				Drag(float.Parse(words[1]));
+				Drag(float.Parse(words[1]), words.Length > 2 ? float.Parse(words[2]) : 0f);
 				return;
 			case "key":
 				Input.keysDown.Add(Enum.Parse<KeyCode>(words[1]));
@@ -79,12 +79,12 @@ static class Program
 	}
 
 	/// <summary>One finger across the screen: Began, five Moved and Ended, a frame each.</summary>
-	static void Drag(float dx)
+	static void Drag(float dx, float dy)
 	{
 		for (int i = 0; i <= 6; i++)
 		{
 			TouchPhase phase = i == 0 ? TouchPhase.Began : i == 6 ? TouchPhase.Ended : TouchPhase.Moved;
-			Input.touches.Add(new Touch { phase = phase, position = new Vector2(400 + dx * i / 6, 300) });
+			Input.touches.Add(new Touch { phase = phase, position = new Vector2(400 + dx * i / 6, 300 + dy * i / 6) });
 			Host.Step(Frame);
 		}
 	}

@@ -229,7 +229,8 @@ public class HarmfullAnimals : MonoBehaviour {
     IEnumerator Attack()
     {
         yield return new WaitForSeconds(this.GetComponent<Animation>()["attack"].length);
-		p_Script.HealthHandler(damage);
+        if(inRange)
+			p_Script.HealthHandler(damage);
 
         isAttack = false;
     }
@@ -241,7 +242,6 @@ public class HarmfullAnimals : MonoBehaviour {
         // the body.
         yield return new WaitForSeconds(anim.GetComponent<Animation>()["Death"].length+1f);
         Instantiate(heartProp,this.gameObject.transform.position+new Vector3(0,2,0),Quaternion.identity);
-        isDead =false;
         gameObject.GetComponentInChildren<SkinnedMeshRenderer>().enabled=false;
         gameObject.GetComponentInChildren<BoxCollider>().enabled=false;
         gameObject.transform.position = starthingPoint;

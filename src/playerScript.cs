@@ -339,14 +339,14 @@ public class PlayerScript : MonoBehaviour
 
 	/// <summary>
 	/// Subtracts damage from currentHealth and mirrors it to the bar; at 0 or below the death
-	/// sequence starts.
+	/// sequence starts, once, while the lion is still alive.
 	/// </summary>
 	public void HealthHandler(float val)
 	{
 		currentHealth -= val;
 		healthBar.value = currentHealth;
 		print("slider value" + healthBar.value);
-		if (currentHealth <= 0)
+		if (currentHealth <= 0 && StaticVariables.isAlive)
 		{
 			GamePlayUi.SetActive(false);
 			mapBtn.SetActive(false);

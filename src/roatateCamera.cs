@@ -42,8 +42,9 @@ public class RoatateCamera : MonoBehaviour
 				// Distance is measured from the touch start, not the last frame, so rotation
 				// speeds up the further the finger moves.
 				float xDist = initTouch.position.x - touch.position.x;
+				float yDist = initTouch.position.y - touch.position.y;
 
-				rotX -=  xDist * Time.deltaTime * rotationSpeed*dir;
+				rotX -=  yDist * Time.deltaTime * rotationSpeed*dir;
 				rotY +=  xDist * Time.deltaTime * rotationSpeed*dir;
 
 				gameObject.transform.eulerAngles = new Vector3(rotX, rotY, 0.0f);
@@ -57,11 +58,12 @@ public class RoatateCamera : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs after the player moves this frame; LookAt then overrides the rotation set from touch.
+	/// Runs after the player moves this frame; the offset turns by the rotation set from touch, so
+	/// the camera circles the player and LookAt keeps it in view.
 	/// </summary>
 	void LateUpdate()
 	{
-		transform.position = player.transform.position + offset;
+		transform.position = player.transform.position + Quaternion.Euler(rotX, rotY, 0f) * Quaternion.Inverse(Quaternion.Euler(orignalRot.x, orignalRot.y, 0f)) * offset;
 		transform.LookAt(player.transform);
 	}
 }

@@ -30,7 +30,31 @@ namespace UnityEngine
 
 	public struct Quaternion
 	{
-		public static Quaternion identity => new Quaternion();
+		public float x, y, z, w;
+		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
+
+		/// <summary>Unity's order: z, then x, then y, in degrees.</summary>
+		public static Quaternion Euler(float x, float y, float z) => Axis(0f, 1f, 0f, y) * Axis(1f, 0f, 0f, x) * Axis(0f, 0f, 1f, z);
+		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+
+		static Quaternion Axis(float x, float y, float z, float degrees)
+		{
+			float half = (float)(degrees * Math.PI / 360.0), sin = (float)Math.Sin(half);
+			return new Quaternion(x * sin, y * sin, z * sin, (float)Math.Cos(half));
+		}
+
+		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
+			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+			a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
+			a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
+			a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+
+		public static Vector3 operator *(Quaternion q, Vector3 v)
+		{
+			Quaternion r = q * new Quaternion(v.x, v.y, v.z, 0f) * Inverse(q);
+			return new Vector3(r.x, r.y, r.z);
+		}
 	}
 
 	public static class Mathf

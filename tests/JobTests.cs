@@ -252,7 +252,10 @@ public class JobTests
 		Press();
 		Assert.Equal(30, Lion.currentHealth);
 
-		Wait(10);
+		Put(Lion, 0, 30);
+		Wait(5);
+		Assert.Equal(goat.starthingPoint, goat.transform.position);
+		Wait(5);
 		Assert.True(goat.GetComponentInChildren<SkinnedMeshRenderer>().enabled);
 		Assert.Equal(6, goat.hitPoints);
 	}
@@ -266,8 +269,10 @@ public class JobTests
 		Wait(1.1f);
 		Assert.False(StaticVariables.isAlive);
 		Assert.Equal("Death", Lion.anim.playing);
+		Lion.HealthHandler(3);
 		Wait(2.5f);
 		Assert.True(StaticVariables.isAlive);
+		Assert.False(Lion.failedPanel.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("Task5"));
 		Assert.Equal(2, Lion.HitNum);
 		AssertFull();
@@ -398,7 +403,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void CameraKeepsItsOffsetAndLooksAtTheLion()
+	public void CameraKeepsItsOffsetLooksAtTheLionAndTurnsWithASwipe()
 	{
 		Load(2);
 		Transform camera = Camera.main.transform;
@@ -409,6 +414,14 @@ public class JobTests
 		Assert.True((now - offset).magnitude < 0.001f);
 		Assert.Equal(32.3f, camera.eulerAngles.x, 1);
 		Assert.Equal(offset.x > 0 ? 341.6f : 18.4f, camera.eulerAngles.y, 1);
+
+		for (int i = 0; i <= 6; i++)
+		{
+			Input.touches.Add(new Touch { phase = i == 0 ? TouchPhase.Began : i == 6 ? TouchPhase.Ended : TouchPhase.Moved, position = new Vector2(400 + 50 * i, 300) });
+			Press();
+		}
+		Assert.Equal(offset.x > 0 ? 347.8f : 24.7f, camera.eulerAngles.y, 1);
+		Assert.Equal(offset.magnitude, (camera.position - Lion.transform.position).magnitude, 3);
 	}
 
 	[Fact]
