@@ -419,12 +419,7 @@ namespace UnityEngine
 		{
 			int index = pending;
 			pending = -1;
-			foreach (GameObject g in objects)
-			{
-				g.destroyed = true;
-				g.components.ForEach(c => c.destroyed = true);
-			}
-			objects.Clear();
+			objects.ToList().ForEach(Object.Destroy);
 			touching.Clear();
 			Application.loadedLevel = index;
 			loading = true;
