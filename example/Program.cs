@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using CnControls;
 
-static class Program
+public static class Program
 {
 	const float Frame = 1f / 60f;
 
@@ -79,7 +79,7 @@ static class Program
 	}
 
 	/// <summary>One finger across the screen: Began, five Moved and Ended, a frame each.</summary>
-	static void Drag(float dx, float dy)
+	public static void Drag(float dx, float dy)
 	{
 		for (int i = 0; i <= 6; i++)
 		{

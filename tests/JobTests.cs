@@ -415,11 +415,7 @@ public class JobTests
 		Assert.Equal(32.3f, camera.eulerAngles.x, 1);
 		Assert.Equal(offset.x > 0 ? 341.6f : 18.4f, camera.eulerAngles.y, 1);
 
-		for (int i = 0; i <= 6; i++)
-		{
-			Input.touches.Add(new Touch { phase = i == 0 ? TouchPhase.Began : i == 6 ? TouchPhase.Ended : TouchPhase.Moved, position = new Vector2(400 + 50 * i, 300) });
-			Press();
-		}
+		Program.Drag(300, 0);
 		Assert.Equal(offset.x > 0 ? 347.8f : 24.7f, camera.eulerAngles.y, 1);
 		Assert.Equal(offset.magnitude, (camera.position - Lion.transform.position).magnitude, 3);
 	}
