@@ -49,7 +49,7 @@ public class HarmfullAnimals : MonoBehaviour {
         p_Script = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerScript>();
 
         //Find Player position
-        player = GameObject.FindGameObjectWithTag("Player").gameObject.transform;
+        player = GameObject.FindGameObjectWithTag("Player").transform;
         starthingPoint =transform.position;
         nav.enabled = true;
     }
@@ -240,7 +240,7 @@ public class HarmfullAnimals : MonoBehaviour {
         enemyHealht.gameObject.SetActive(false);
         // Waits for the death animation plus one second before dropping the heart 2 units above
         // the body.
-        yield return new WaitForSeconds(anim.GetComponent<Animation>()["Death"].length+1f);
+        yield return new WaitForSeconds(anim["Death"].length+1f);
         Instantiate(heartProp,this.gameObject.transform.position+new Vector3(0,2,0),Quaternion.identity);
         gameObject.GetComponentInChildren<SkinnedMeshRenderer>().enabled=false;
         gameObject.GetComponentInChildren<BoxCollider>().enabled=false;

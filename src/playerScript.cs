@@ -145,7 +145,7 @@ public class PlayerScript : MonoBehaviour
 		// Random.Range with ints excludes the upper bound, so only index 1 or 2 is picked; index 0
 		// is never used and the array needs at least three entries.
 		int randompositionnumber = Random.Range(1, 3);
-		transform.gameObject.transform.position = randomPositions[randompositionnumber].transform.position;
+		transform.position = randomPositions[randompositionnumber].transform.position;
 		StartPosition = randomPositions[randompositionnumber].transform.position;
 
 		// The static instance is set here in Start, so other scripts reading it before this runs
@@ -368,7 +368,7 @@ public class PlayerScript : MonoBehaviour
 	{
 		if (other.gameObject.tag == "enemy")
 		{
-			enemyObj = other.GetComponent<Collider>().gameObject;
+			enemyObj = other.gameObject;
 
 			
 
@@ -405,7 +405,7 @@ public class PlayerScript : MonoBehaviour
 	{
 		if (other.gameObject.tag == "enemy")
 		{
-			enemyObj = other.GetComponent<Collider>().gameObject;
+			enemyObj = other.gameObject;
 
 			
 
@@ -435,7 +435,7 @@ public class PlayerScript : MonoBehaviour
 	{
 
 		// Waits for the death clip plus one second before resolving the outcome.
-		yield return new WaitForSeconds(anim.GetComponent<Animation>()["Death"].length + 1);
+		yield return new WaitForSeconds(anim["Death"].length + 1);
 
 
 		// The first death completes Task5 and revives the player with full stats and HitNum raised
@@ -504,7 +504,7 @@ public class PlayerScript : MonoBehaviour
 	}
 	IEnumerator attack_delay()
 	{
-		yield return new WaitForSeconds(anim.GetComponent<Animation>()["Attack Jaw"].length);
+		yield return new WaitForSeconds(anim["Attack Jaw"].length);
 
 		isAttacking = false;
 		anim.CrossFade("Fight Idle");
@@ -518,7 +518,7 @@ public class PlayerScript : MonoBehaviour
 				// range, scaled by HitNum.
 				if (enemyObj.transform.root.GetComponentInParent<HarmfullAnimals>().inRange == true)
 				{
-					animalHealth = enemyObj.GetComponent<Collider>().GetComponentInParent<HarmfullAnimals>();
+					animalHealth = enemyObj.GetComponentInParent<HarmfullAnimals>();
 					animalHealth.Get_Hit(animalHealth.takeDamage * HitNum);
 				}
 			}
@@ -548,7 +548,7 @@ public class PlayerScript : MonoBehaviour
 
 	IEnumerator waitForAttack()
 	{
-		yield return new WaitForSeconds(anim.GetComponent<Animation>()["Attack Jaw"].length);
+		yield return new WaitForSeconds(anim["Attack Jaw"].length);
 		isAttacking = false;
 		anim.CrossFade("Fight Idle");
 	}
