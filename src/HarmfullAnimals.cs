@@ -228,7 +228,7 @@ public class HarmfullAnimals : MonoBehaviour {
     }
     IEnumerator Attack()
     {
-        yield return new WaitForSeconds(this.GetComponent<Animation>()["attack"].length);
+        yield return new WaitForSeconds(anim["attack"].length);
         if(inRange)
 			p_Script.HealthHandler(damage);
 
